@@ -29,6 +29,7 @@ public class SceneTests
     {
         Scene scene = Run("d");
 
+        Assert.EndsWith("edit.ck", scene.chuck.runningFile);
         GameObject raised = Assert.Single(Shown(scene, "rainPitch1"));
         Assert.True(At(raised, -295, 150));
         Assert.Equal(3.75f, raised.transform.localScale.x);
