@@ -10,7 +10,6 @@ public class Scene
 {
     public readonly List<GameObject> prefabs = new List<GameObject>();
     public ChuckSubInstance chuck;
-    public EditView editView;
     public RotateAround rotateAround;
     // Each line read is fed to this event; its listener runs the frame.
     public readonly UnityEventString keyEvent = new UnityEventString();
@@ -23,7 +22,7 @@ public class Scene
 
         GameObject sequencer = new GameObject("sequencer");
         scene.chuck = sequencer.AddComponent<ChuckSubInstance>();
-        EditView view = scene.editView = sequencer.AddComponent<EditView>();
+        EditView view = sequencer.AddComponent<EditView>();
         for (int pitch = 0; pitch < view.the_rainPitchPrefab.Length; pitch++)
             view.the_rainPitchPrefab[pitch] = scene.Prefab("rainPitch" + pitch);
         for (int pitch = 0; pitch < view.the_thunderPitchPrefab.Length; pitch++)
@@ -76,8 +75,9 @@ public static class Program
         string line;
         for (int frame = 1; (line = Console.ReadLine()) != null; frame++)
         {
-            scene.keyEvent.Invoke(line.Trim());
-            Console.WriteLine("frame " + frame + ", key " + line.Trim());
+            string key = line.Trim();
+            scene.keyEvent.Invoke(key);
+            Console.WriteLine("frame " + frame + ", key " + key);
             foreach (GameObject shown in scene.Shown())
                 Console.WriteLine("  " + shown.name + " at " + shown.transform.position + " scale " + shown.transform.localScale);
             Console.WriteLine("  told ChucK: " + string.Join(", ", scene.chuck.ints.Select(pair => pair.Key + "=" + pair.Value).Concat(scene.chuck.events)));
