@@ -209,7 +209,7 @@ public class EditView : MonoBehaviour
             m_rain_closed[i].SetActive(false);
         }
         right_rain += 30;
-        m_rain_perform[1].transform.Rotate(0, -20, 0);
+        m_rain_perform[0].transform.Rotate(0, -20, 0);
 
         // Thunder performers use a band trimmed 40 from each side, 120 wide, restored after the
         // loop.
