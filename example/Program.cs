@@ -38,7 +38,7 @@ public class Scene
         view.the_flashPrefab = scene.Prefab("flash");
 
         GameObject orbiter = new GameObject("orbiter");
-        orbiter.transform.position = new UnityEngine.Vector3(20, -4.5f, 0);
+        orbiter.transform.position = new Vector3(20, -4.5f, 0);
         scene.rotateAround = orbiter.AddComponent<RotateAround>();
         scene.rotateAround.rotationSpeed = 30;
 

@@ -1,9 +1,6 @@
 using UnityEngine;
 using System;
 using UnityEngine.UI;
-using System.Numerics;
-using Vector3 = UnityEngine.Vector3;
-using Quaternion = UnityEngine.Quaternion;
 
 /// <summary>
 /// Edit view and play view for three 16-step voices. Each step shows exactly one pitch object, the
@@ -457,7 +454,7 @@ public class EditView : MonoBehaviour
             else
             {
                 m_snow_pitches[currentEdit, snowPitch[currentEdit]].SetActive(false);
-                snowPitch[currentEdit] = Math.Clamp(snowPitch[currentEdit] - 1, 0, 4); ;
+                snowPitch[currentEdit] = Math.Clamp(snowPitch[currentEdit] - 1, 0, 4);
                 m_snow_pitches[currentEdit, snowPitch[currentEdit]].SetActive(true);
             }
 
