@@ -167,8 +167,8 @@ public class EditView : MonoBehaviour
 
     void InitPlay()
     {
-        // Play layout narrows the outer bands by 25 toward the centre; the last line of this
-        // method undoes these shifts.
+        // Play layout shifts the outer bands 25 toward the centre; the last line of this method
+        // undoes these shifts.
         left_rain = left_rain + 25; right_rain = right_rain + 25; left_snow = left_snow - 25; right_snow = right_snow - 25;
         m_rain = GameObject.Instantiate(the_rainPrefab);
         m_rain.transform.position = new Vector3(left_rain + (right_rain - left_rain) / 2 - 15, top - 160, 0);
@@ -190,7 +190,7 @@ public class EditView : MonoBehaviour
 
         // Rain performers use a band 30 narrower on the right; restored right after the loop.
         right_rain -= 30;
-        // Four performers over a 145-wide band: 145 / 8 = 18.125 per half slot.
+        // Four performers over a 170-wide band: 170 / 8 = 21.25 per half slot.
         float currentWidth = (right_rain - left_rain) / (m_rain_perform.Length * 2);
         for (int i = 0; i < m_rain_perform.Length; i++)
         {
@@ -279,7 +279,7 @@ public class EditView : MonoBehaviour
             // One-time switch into play layout on the first play frame.
             if (isActivate)
             {
-                // Same temporary 25-unit inward shift as InitPlay, undone two lines later.
+                // Same temporary 25-unit inward shift as InitPlay, undone after the clouds are placed.
                 left_rain = left_rain + 25; right_rain = right_rain + 25; left_snow = left_snow - 25; right_snow = right_snow - 25;
                 m_clouds[0].transform.position = new Vector3(left_rain + (right_rain - left_rain) / 2, top - 100, 0);
                 m_clouds[0].transform.localScale = new Vector3(15f, 10f, 10f);
