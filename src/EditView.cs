@@ -279,7 +279,8 @@ public class EditView : MonoBehaviour
             // One-time switch into play layout on the first play frame.
             if (isActivate)
             {
-                // Same temporary 25-unit inward shift as InitPlay, undone after the clouds are placed.
+                // Same temporary 25-unit inward shift as InitPlay, undone after the clouds are
+                // placed.
                 left_rain = left_rain + 25; right_rain = right_rain + 25; left_snow = left_snow - 25; right_snow = right_snow - 25;
                 m_clouds[0].transform.position = new Vector3(left_rain + (right_rain - left_rain) / 2, top - 100, 0);
                 m_clouds[0].transform.localScale = new Vector3(15f, 10f, 10f);
